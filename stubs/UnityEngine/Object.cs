@@ -206,7 +206,6 @@ namespace UnityEngine {
     // No parent in the game is turned, so the world angles are the local ones.
     public Vector3 eulerAngles {
       get { return localEulerAngles; }
-      set { localEulerAngles = value; }
     }
 
     // Keeps the world position, as Unity does.

@@ -60,7 +60,7 @@ namespace UnityEngine {
     }
 
     public override string ToString() {
-      return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
+      return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x + 0f, y + 0f, z + 0f);
     }
   }
 
@@ -136,7 +136,7 @@ namespace UnityEngine {
 
   public class Camera : Behaviour {
     public static Camera main {
-      get { return Object.FindObjectOfType<Camera>(); }
+      get { return Host.active<Camera>().FirstOrDefault(c => c.tag == "MainCamera"); }
     }
 
     // The ray from the camera through the world point under the pointer.
