@@ -162,7 +162,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job7_8_dropSpawnsBallsRespawnPutsThemBack() {
+  public void job7_dropSpawnsTheBallOnce() {
     level(1);
     play("tap 0 8 0");
     var ball = Assert.Single(balls());
@@ -172,7 +172,13 @@ public class GameTests : IDisposable {
     Assert.Single(balls());
     near(new Vector3(0, 1, 0), at("000 curve"));
     Assert.EndsWith("Moves: 0 / 3", status());
-    play("hit respawn");
+  }
+
+  [Fact]
+  public void job8_respawnStopsTheBallAndPutsItBack() {
+    level(1);
+    play("tap 0 8 0", "hit respawn");
+    var ball = Assert.Single(balls());
     near(new Vector3(0, 7, 0), ball.transform.position);
     near(Vector3.zero, ball.velocity);
   }

@@ -113,7 +113,7 @@ namespace UnityEngine {
       if (!r.steps.MoveNext()) {
         routines.Remove(r);
       } else {
-        r.at = time + (r.steps.Current is WaitForSeconds w ? w.seconds : 0);
+        r.at = time + (r.steps.Current is WaitForSeconds w ? w.seconds : 1 / 120.0);
       }
     }
 
