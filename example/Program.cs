@@ -132,10 +132,11 @@ public static class Program {
         break;
       case "hit":
         var ball = Resources.FindObjectsOfTypeAll<Rigidbody>().FirstOrDefault(r => r.gameObject.activeInHierarchy);
-        if (ball == null || find(w[1]) == null) {
+        var target = find(w[1]);
+        if (ball == null || target == null) {
           Console.WriteLine("no ball in play or no " + w[1]);
         } else {
-          find(w[1]).SendMessage("OnCollisionEnter", new Collision(ball));
+          target.SendMessage("OnCollisionEnter", new Collision(ball));
         }
         break;
       case "key":
