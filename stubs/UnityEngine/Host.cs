@@ -19,7 +19,7 @@ namespace UnityEngine {
     public static Vector3 mousePosition;
     public static KeyCode? keyDown;
 
-    internal const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    internal const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     internal static List<GameObject> objects = new List<GameObject>();
     internal static List<Object> doomed = new List<Object>();
     internal static string pending;
@@ -62,10 +62,11 @@ namespace UnityEngine {
           step(r);
         }
       }
-      foreach (var o in doomed.ToList()) {
+      var marked = doomed.ToList();
+      doomed.Clear();
+      foreach (var o in marked) {
         destroy(o);
       }
-      doomed.Clear();
       mouseDown = mouseUp = false;
       keyDown = null;
     }
@@ -92,7 +93,7 @@ namespace UnityEngine {
     }
 
     internal static void send(MonoBehaviour b, string message, object value) {
-      MethodInfo m = b.GetType().GetMethod(message, FIELDS);
+      MethodInfo m = b.GetType().GetMethod(message, MEMBERS);
       if (m != null) {
         try {
           m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value });

@@ -28,7 +28,7 @@ namespace UnityEngine {
       var copies = new Dictionary<Object, Object>();
       GameObject copy = copyTree(original as GameObject, copies);
       foreach (Component c in copies.Values.OfType<MonoBehaviour>()) {
-        foreach (var f in c.GetType().GetFields(Host.FIELDS)) {
+        foreach (var f in c.GetType().GetFields(Host.MEMBERS)) {
           object v = f.GetValue(c);
           if (v is Object o && copies.ContainsKey(o)) {
             f.SetValue(c, copies[o]);
