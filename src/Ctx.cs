@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -40,8 +41,11 @@ public class Ctx : MonoBehaviour
     var bf = createBinaryFormatter();
     try {
       FileStream file = File.Open (cfgFile, FileMode.Open);
-      player = bf.Deserialize (file) as PlayerData;
-      file.Close();
+      try {
+        player = bf.Deserialize (file) as PlayerData;
+      } finally {
+        file.Close();
+      }
     }  catch (Exception e) {
       Debug.Log(e);
     }
@@ -76,7 +80,7 @@ public class Ctx : MonoBehaviour
   }
   
   public void nextLevel () {
-    current = levels[++currentLevel];
+    current = levels[currentLevel = (currentLevel + 1) % levels.Count];
   }
 
   public void loadlLevel (int level) {
@@ -131,7 +135,7 @@ public class Ctx : MonoBehaviour
   }
   
   private string writeVector(Vector3 v) {
-      return "new Vector3(" + Math.Round(v.x, 3) + "f, " + Math.Round(v.y, 3) + "f, " + Math.Round(v.z, 3) + "f)";
+      return "new Vector3(" + Math.Round(v.x, 3).ToString(CultureInfo.InvariantCulture) + "f, " + Math.Round(v.y, 3).ToString(CultureInfo.InvariantCulture) + "f, " + Math.Round(v.z, 3).ToString(CultureInfo.InvariantCulture) + "f)";
   }
   
   

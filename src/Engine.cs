@@ -118,9 +118,8 @@ public class Engine : MonoBehaviour
   {
     ballsSaved++;
     balls.Remove(ball);
-    // The level ends only when every spawned ball has reached the goal; balls still queued are not
-    // in this list yet.
-    if (balls.Count == 0)
+    // The level ends only when every ball, spawned or still queued, has reached the goal.
+    if (balls.Count == 0 && ballQueue.Count == 0)
     {
       // Unsubscribing stops a late collision from completing the level twice.
       goalReachedListener -= goalReached;

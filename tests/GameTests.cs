@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -211,6 +212,10 @@ public class GameTests : IDisposable {
     Assert.Equal(4, find("cubes").transform.childCount);
     play("tap 9 9 9", "tap 0 8 0", "hit goal", "click menu");
     Assert.NotNull(find("container"));
+    // The last level's next is the first level.
+    play("click 10", "tap 9 9 9", "tap 0 10 0", "hit goal", "click next");
+    Assert.Equal(0, Ctx.instance.currentLevel);
+    Assert.NotNull(find("intro-level0"));
   }
 
   [Fact]
@@ -243,6 +248,20 @@ public class GameTests : IDisposable {
     Assert.Equal(20, Ctx.loadFromFile(11).maxTime);
     string def = File.ReadAllText(assets + "/CtxLevelDef.cs");
     Assert.Contains("levels.Add(new Level(9, 12, 1, 4, new Vector3(0f, 10f, 2f), new LevelItem[] {", def);
+    // A culture with a decimal comma still writes C# numbers.
+    var comma = (CultureInfo) CultureInfo.InvariantCulture.Clone();
+    comma.NumberFormat.NumberDecimalSeparator = ",";
+    var culture = CultureInfo.CurrentCulture;
+    CultureInfo.CurrentCulture = comma;
+    try {
+      Program.edit("move 003 curve 0 0 1");
+      Program.edit("save 1 10 1 3");
+      Ctx.instance = null;
+      Program.edit("save 1 10 1 3");
+    } finally {
+      CultureInfo.CurrentCulture = culture;
+    }
+    Assert.Contains("new LevelItem(new Vector3(0f, 0f, 0.5f), ", File.ReadAllText(assets + "/CtxLevelDef.cs"));
   }
 
   [Fact]
@@ -287,10 +306,10 @@ public class GameTests : IDisposable {
     Host.mouseDown = true;
     Program.frames(50);
     Assert.Single(balls());
-    Program.frames(20);
-    Assert.Equal(2, balls().Length);
+    // The first ball in before the second has left the queue.
     play("hit goal");
     Assert.NotNull(find("statusRunning"));
+    Assert.Single(balls());
     play("hit goal");
     Assert.NotNull(find("statusCompleted"));
     Assert.Equal(2, Ctx.instance.player.levels[0].balls);
