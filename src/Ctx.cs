@@ -135,7 +135,7 @@ public class Ctx : MonoBehaviour
   }
   
   private string writeVector(Vector3 v) {
-      return "new Vector3(" + Math.Round(v.x, 3).ToString(CultureInfo.InvariantCulture) + "f, " + Math.Round(v.y, 3).ToString(CultureInfo.InvariantCulture) + "f, " + Math.Round(v.z, 3).ToString(CultureInfo.InvariantCulture) + "f)";
+      return string.Format(CultureInfo.InvariantCulture, "new Vector3({0}f, {1}f, {2}f)", Math.Round(v.x, 3), Math.Round(v.y, 3), Math.Round(v.z, 3));
   }
   
   
