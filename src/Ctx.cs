@@ -83,7 +83,7 @@ public class Ctx : MonoBehaviour
     current = levels[currentLevel = (currentLevel + 1) % levels.Count];
   }
 
-  public void loadlLevel (int level) {
+  public void loadLevel (int level) {
     current = levels[currentLevel = level];
   }
 

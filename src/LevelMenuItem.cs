@@ -24,7 +24,7 @@ public class LevelMenuItem : MonoBehaviour {
 
   public void OnClick(){
     // Select the level before loading the scene, because Engine.Start reads Ctx.instance.current.
-    Ctx.instance.loadlLevel(level);
+    Ctx.instance.loadLevel(level);
     SceneManager.LoadScene("cube");
   }
 }
