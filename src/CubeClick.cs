@@ -59,12 +59,12 @@ public class CubeClick : MonoBehaviour
             localDelta = secondHitObj.transform.localPosition - mainHitObj.transform.localPosition;
             Debug.Log("delta: " + localDelta.magnitude + " " + secondHitObj.transform.localPosition + " - " + mainHitObj.transform.localPosition);
             if (localDelta.magnitude < 2.01) {
-              glowing2 = (GameObject) Instantiate(glowingPrefab, hit.transform);
+              glowing2 = Instantiate(glowingPrefab, hit.transform);
               delta = secondHitObj.transform.position - mainHitObj.transform.position;
             } else {
               delta = Vector3.zero;
-              glowing2 = (GameObject) Instantiate(glowingRedPrefab, hit.transform);
-              glowing2.gameObject.name = "invalid";
+              glowing2 = Instantiate(glowingRedPrefab, hit.transform);
+              glowing2.name = "invalid";
             }
           } else {
             if (glowing2) {
@@ -77,7 +77,7 @@ public class CubeClick : MonoBehaviour
       }
     }
     if (Input.GetMouseButtonUp(0)) {
-      if (secondHitObj && glowing2.gameObject.name != "invalid") {
+      if (secondHitObj && glowing2.name != "invalid") {
         var ray = new Ray(mainHitObj.transform.position, delta);
         Debug.DrawRay(ray.origin, ray.direction * -2, Color.green, 5);
         objs = new List<GameObject>();
@@ -125,7 +125,6 @@ public class CubeClick : MonoBehaviour
       }
       for (var i = objs.Count - 1; i >= 0; --i) {
         var a = objs[i];
-        var before = a.transform.localPosition;
         a.transform.localPosition += translation;
         if (_break) {
           if (i == objs.Count - 1) {

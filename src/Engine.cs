@@ -95,7 +95,7 @@ public class Engine : MonoBehaviour
   public GameObject createCube(int type, Vector3 position)
   {
     GameObject prefab = partPrefab[type];
-    GameObject clone = Instantiate(prefab, cubesTemp.transform) as GameObject;
+    GameObject clone = Instantiate(prefab, cubesTemp.transform);
     clone.name = ""+ position.x + position.y + position.z + " " + prefab.name;
     // Cubes are 2x2, so a level position of (1,0,3) lands at local (2,0,6).
     clone.transform.localPosition = position * 2;

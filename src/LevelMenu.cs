@@ -13,8 +13,7 @@ public class LevelMenu : MonoBehaviour
   {
     // The button index is the level index; the stored id is not used.
     for (int i = 0; i < Ctx.instance.levels.Count; i++) {
-      Level l = Ctx.instance.levels[i];
-      GameObject go = Instantiate(buttonPrefab, container) as GameObject;
+      GameObject go = Instantiate(buttonPrefab, container);
       LevelMenuItem lmi = go.GetComponent<LevelMenuItem>();
       lmi.level = i;
     }

@@ -67,7 +67,6 @@ public class SlideCube : MonoBehaviour
           return;
         } else if (hit.collider.tag == "cube" && !dropped) {
           mainHitObj = hit.collider.gameObject;
-          Vector3 localPoint = hit.transform.InverseTransformPoint(hit.point);
           mainHitPoint = hit.point;
           if (glowing != null) {
             Destroy (glowing);
@@ -195,13 +194,12 @@ public class SlideCube : MonoBehaviour
         for (int i = objs.Count - 1; i >= 0; i--)
         {
           GameObject obj = objs [i];
-          Vector3 oldPos = obj.transform.localPosition;
           obj.transform.position += move;
           if (first) {
             if (i == objs.Count - 1) {
               // The cube leading the slide wraps to the other end: it moves back by the row's
               // total travel, for 3 cubes about three times the distance moved.
-              obj.transform.position -= sumMoved * (float)(objs.Count);
+              obj.transform.position -= sumMoved * objs.Count;
             }
             Vector3 pos = obj.transform.localPosition;
             // Snaps the local position to even values so cubes stay on the 2-unit grid.

@@ -28,7 +28,6 @@ public class Vector3SerializationSurrogate  : ISerializationSurrogate
       v3.x = (float) info.GetValue("x", typeof(float));
       v3.y = (float) info.GetValue("y", typeof(float));
       v3.z = (float) info.GetValue("z", typeof(float));
-      obj = v3;
-      return obj;
+      return v3;
   }
 }

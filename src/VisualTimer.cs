@@ -50,9 +50,6 @@ public class VisualTimer : MonoBehaviour
       return;
     }
     time += Time.deltaTime;
-    float minutes = time / 60;
-    float seconds = time % 60;
-    float fraction = (time * 100) % 100;
 
     timerLabel.text = string.Format("{0:0} secs", time);
   }

@@ -112,10 +112,6 @@ namespace UnityEngine {
       }
     }
 
-    public GameObject gameObject {
-      get { return this; }
-    }
-
     public bool activeInHierarchy {
       get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
     }
@@ -241,10 +237,6 @@ namespace UnityEngine {
     public Vector3 InverseTransformDirection(Vector3 direction) {
       Vector3 a = localEulerAngles;
       return turn(turn(turn(direction, -a.y, 1), -a.x, 0), -a.z, 2);
-    }
-
-    public Vector3 InverseTransformPoint(Vector3 position) {
-      return InverseTransformDirection(position - this.position);
     }
 
     static Vector3 turn(Vector3 v, float degrees, int axis) {
