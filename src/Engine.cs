@@ -173,7 +173,7 @@ public class Engine : MonoBehaviour
       ball.transform.position = g.transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), 0, Random.Range (-0.1f, 0.1f));
     }
     StartCoroutine(SpawnBall());
-    // droppedTime is recorded here and not read in the shown code.
+    // droppedTime is recorded here and not read.
     droppedTime = VisualTimer.time;
   }
 
@@ -223,16 +223,16 @@ public class Engine : MonoBehaviour
   void destroyLoaded()
   {
     // FindObjectsOfTypeAll also returns inactive objects, so hidden loaded roots are cleared too.
-    Transform[] trnsforms = Resources.FindObjectsOfTypeAll<Transform>();
-    foreach (Transform trnsform in trnsforms)
+    Transform[] transforms = Resources.FindObjectsOfTypeAll<Transform>();
+    foreach (Transform t in transforms)
     {
-      if (trnsform.gameObject && trnsform.tag == "loaded")
+      if (t.gameObject && t.tag == "loaded")
       {
         // Destroy is not allowed outside play mode, so the editor path uses DestroyImmediate.
         if (!Application.isPlaying) {
-          DestroyImmediate(trnsform.gameObject);
+          DestroyImmediate(t.gameObject);
         } else {
-          Destroy(trnsform.gameObject);
+          Destroy(t.gameObject);
         }
       }
     }

@@ -185,17 +185,17 @@ public class SlideCube : MonoBehaviour
       {
         // Moves at 5 units per second along the drag direction.
         Vector3 move = localDelta * Time.deltaTime * 5;
-        bool first = false;
+        bool done = false;
         sumMoved += move;
         // After more than 2 units, one cube width, the slide ends.
         if (sumMoved.magnitude > 2) {
-          first = true;
+          done = true;
         }
         for (int i = objs.Count - 1; i >= 0; i--)
         {
           GameObject obj = objs [i];
           obj.transform.position += move;
-          if (first) {
+          if (done) {
             if (i == objs.Count - 1) {
               // The cube leading the slide wraps to the other end: it moves back by the row's
               // total travel, for 3 cubes about three times the distance moved.
@@ -206,7 +206,7 @@ public class SlideCube : MonoBehaviour
             obj.transform.localPosition = new Vector3 (Mathf.Round (pos.x/2) * 2, Mathf.Round (pos.y/2) * 2, Mathf.Round (pos.z/2) * 2);
           }
         }
-        if (first) {
+        if (done) {
           objs.Clear();
           updateGlowing();
           this.move = false;
