@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of ../shared/JOBS.md, run through the start's scenes and lines on the stand-in's frames.
+// Play and the editor, run through the start's scenes and lines on the stand-in's frames.
 public class GameTests : IDisposable {
   string dir = Directory.CreateTempSubdirectory().FullName;
   StringWriter output = new StringWriter();
@@ -81,7 +81,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job1_startReadsProgressOrFreshOnBrokenFile() {
+  public void startReadsProgressOrFreshOnBrokenFile() {
     start();
     Assert.Equal(10, Ctx.instance.levels.Count);
     Assert.Empty(Ctx.instance.player.levels);
@@ -97,7 +97,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job2_menuNumbersButtonsWithSavedStars() {
+  public void menuNumbersButtonsWithSavedStars() {
     start();
     Ctx.instance.player.levels[0] = new PlayerLevelData(0, 11, 1, 3);
     Ctx.instance.saveUser();
@@ -110,7 +110,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job3_pickedLevelIsCurrentAndItsBoardOpens() {
+  public void pickedLevelIsCurrentAndItsBoardOpens() {
     start();
     Ctx ctx = Ctx.instance;
     play("click 3");
@@ -122,7 +122,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job4_boardBuiltFromLevelItems() {
+  public void boardBuiltFromLevelItems() {
     start();
     play("click 1");
     near(new Vector3(0, 0, 2), at("board"));
@@ -136,7 +136,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job5_firstTapHidesIntroAndStartsTimer() {
+  public void firstTapHidesIntroAndStartsTimer() {
     start();
     play("click 2");
     Assert.NotNull(find("intro"));
@@ -154,7 +154,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job6_dragSlidesTheRowOneCube() {
+  public void dragSlidesTheRowOneCube() {
     level(1);
     play("drag 0 1 0 0 3 0");
     near(new Vector3(0, 3, 0), at("000 curve"));
@@ -163,7 +163,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job7_dropSpawnsTheBallOnce() {
+  public void dropSpawnsTheBallOnce() {
     level(1);
     play("tap 0 8 0");
     var ball = Assert.Single(balls());
@@ -176,7 +176,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job8_respawnStopsTheBallAndPutsItBack() {
+  public void respawnStopsTheBallAndPutsItBack() {
     level(1);
     play("tap 0 8 0", "hit respawn");
     var ball = Assert.Single(balls());
@@ -185,7 +185,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job9_goalCompletesLevelAndSavesProgress() {
+  public void goalCompletesLevelAndSavesProgress() {
     level(1);
     play("tap 0 8 0", "hit goal");
     Assert.Empty(balls());
@@ -200,7 +200,7 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job10_nextRetryMenuShare() {
+  public void nextRetryMenuShare() {
     level(1);
     play("tap 0 8 0", "hit goal", "click share", "click retry");
     Assert.Contains("open https://www.facebook.com/sharer.php?u=games.example/cube.html", output.ToString());
@@ -219,14 +219,14 @@ public class GameTests : IDisposable {
   }
 
   [Fact]
-  public void job11_escapeQuits() {
+  public void escapeQuits() {
     start();
     play("key escape");
     Assert.True(Host.quit);
   }
 
   [Fact]
-  public void job12_editorLoadsMovesAndSavesLevels() {
+  public void editorLoadsMovesAndSavesLevels() {
     string assets = Directory.CreateDirectory(dir + "/assets/Resources/level").Parent.Parent.FullName;
     string src = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../src"));
     foreach (var f in Directory.GetFiles(src + "/Resources/level")) {
